@@ -1,0 +1,8 @@
+using Microsoft.AspNetCore.Components;
+
+namespace Portfolio.Components
+{
+    public partial class SocialMedia:ComponentBase
+    {
+    }
+}

@@ -1,0 +1,12 @@
+namespace Portfolio.Data
+{
+    /// <summary>
+    /// Resolution of the history query.
+    /// </summary>
+    public enum APIType
+    {
+        Minute,
+        Hours,
+        Daily
+    }
+}

@@ -1,0 +1,99 @@
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using Portfolio.Data;
+using Portfolio.Models.API;
+
+namespace Portfolio.Services
+{
+	public class APIService : IAPIService
+	{
+		public ExchangeValueModel GetSingleCurrency(string coin, List<string> toCoin)
+		{
+			var to = string.Empty;
+			foreach (var item in toCoin)
+			{
+				to += item + ",";
+			}
+
+			var model = new ExchangeValueModel();
+			model.Rates = this.Get<Dictionary<string, decimal>>($"https://min-api.cryptocompare.com/data/price?fsym={coin}&tsyms={to}");
+			model.ID = coin;
+
+			return model;
+		}
+
+		public List<ExchangeValueModel> GetMultipleCurrencies(List<string> fromCoin, List<string> toCoin)
+		{
+			var from = string.Empty;
+			foreach (var item in fromCoin)
+			{
+				from += item + ",";
+			}
+
+			var to = string.Empty;
+			foreach (var item in toCoin)
+			{
+				to += item + ",";
+			}
+
+			var response = this.Get<Dictionary<string, object>>($"https://min-api.cryptocompare.com/data/pricemulti?fsyms={from}&tsyms={to}");
+
+			var models = new List<ExchangeValueModel>();
+
+			foreach (var item in response)
+			{
+				ExchangeValueModel model = new ExchangeValueModel();
+				model.ID = item.Key;
+				model.Rates = JsonConvert.DeserializeObject<Dictionary<string, decimal>>(item.Value.ToString());
+				models.Add(model);
+			}
+
+			return models;
+		}
+
+		public TimeExchangeValueModel GetHistory(string fromCoin, string toCoin, APIType type, int itemCount, int aggregate)
+		{
+			var standartDate = string.Empty;
+			switch (type)
+			{
+				case APIType.Minute:
+					standartDate = "histominute";
+					break;
+				case APIType.Hours:
+					standartDate = "histohour";
+					break;
+				case APIType.Daily:
+					standartDate = "histoday";
+					break;
+				default:
+					break;
+			}
+
+			var response = Get<TimeExchangeDataFirstModel>($"https://min-api.cryptocompare.com/data/v2/{standartDate}?fsym={fromCoin}&tsym={toCoin}&limit={itemCount}&aggregate={aggregate}");
+
+			if (response != null)
+			{
+				response.Data.Coin = fromCoin;
+				return response.Data;
+			}
+			else
+				return null;
+		}
+
+		private T Get<T>(string endpoint)
+		{
+			try
+			{
+				HttpClient request = new HttpClient();
+				var result = request.GetAsync(endpoint + "&api_key=" + "YOUR_API_KEY").Result.Content.ReadAsStringAsync().Result;
+				return JsonConvert.DeserializeObject<T>(result);
+			}
+			catch (Exception)
+			{
+				return default(T);
+			}
+		}
+	}
+}
