@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
+using MudBlazor.Services;
 using Portfolio.Data;
 using Portfolio.Services;
 
@@ -23,6 +24,9 @@ namespace Portfolio
 			services.AddRazorPages();
 			services.AddServerSideBlazor();
 			services.AddDatabaseDeveloperPageExceptionFilter();
+			services.AddMudServices();
+			services.AddScoped<IBreakpointService, BreakpointService>();
+			services.AddScoped<HttpClient>();
 
 			services.AddTransient<IUserService, UserService>();
 			services.AddTransient<IPortfolioService, PortfolioService>();

@@ -1,5 +1,5 @@
 using Dapper;
-using Microsoft.Data.SqlClient;
+using SqlConnection = Npgsql.NpgsqlConnection;
 using Portfolio.Models;
 using System;
 using System.Collections.Generic;
