@@ -28,6 +28,9 @@ namespace Portfolio
 			services.AddScoped<IBreakpointService, BreakpointService>();
 			services.AddScoped<HttpClient>();
 
+			// DBService calls functions that return rows, which Npgsql runs as SELECT only in this mode.
+			AppContext.SetSwitch("Npgsql.EnableStoredProcedureCompatMode", true);
+
 			services.AddTransient<IUserService, UserService>();
 			services.AddTransient<IPortfolioService, PortfolioService>();
 			services.AddTransient<IAPIService, APIService>();

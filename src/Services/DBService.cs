@@ -21,7 +21,7 @@ namespace Portfolio.Services
 		/// <returns>Connection String.</returns>
 		private static string GetConnectionString()
 		{
-			return "Server= localhost; Database= PortfolioDB; Integrated Security=True;";
+			return "Host=localhost; Database=portfoliodb; Username=portfolio; Password=portfolio;";
 		}
 
 		#region User
@@ -102,7 +102,7 @@ namespace Portfolio.Services
 		{
 			using (SqlConnection sql = OpenSqlConnection())
 			{
-				return sql.Query<int>("dbo.ProcFeeInsert", new { TutorID = fee.CurrencyID, Price = fee.Price }, commandType: CommandType.StoredProcedure).FirstOrDefault();
+				return sql.Query<int>("dbo.ProcFeeInsert", new { CurrencyID = fee.CurrencyID, Price = fee.Price }, commandType: CommandType.StoredProcedure).FirstOrDefault();
 			}
 		}
 
