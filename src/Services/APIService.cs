@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using Microsoft.Extensions.Configuration;
 using Portfolio.Data;
 using Portfolio.Models.API;
 
@@ -9,6 +10,13 @@ namespace Portfolio.Services
 {
 	public class APIService : IAPIService
 	{
+		private readonly string _baseAddress;
+
+		public APIService(IConfiguration configuration)
+		{
+			_baseAddress = configuration["PriceApiBaseAddress"];
+		}
+
 		public ExchangeValueModel GetSingleCurrency(string coin, List<string> toCoin)
 		{
 			var to = string.Empty;
@@ -18,7 +26,7 @@ namespace Portfolio.Services
 			}
 
 			var model = new ExchangeValueModel();
-			model.Rates = this.Get<Dictionary<string, decimal>>($"https://min-api.cryptocompare.com/data/price?fsym={coin}&tsyms={to}");
+			model.Rates = this.Get<Dictionary<string, decimal>>($"{_baseAddress}/data/price?fsym={coin}&tsyms={to}");
 			model.ID = coin;
 
 			return model;
@@ -38,7 +46,7 @@ namespace Portfolio.Services
 				to += item + ",";
 			}
 
-			var response = this.Get<Dictionary<string, object>>($"https://min-api.cryptocompare.com/data/pricemulti?fsyms={from}&tsyms={to}");
+			var response = this.Get<Dictionary<string, object>>($"{_baseAddress}/data/pricemulti?fsyms={from}&tsyms={to}");
 
 			var models = new List<ExchangeValueModel>();
 
@@ -71,7 +79,7 @@ namespace Portfolio.Services
 					break;
 			}
 
-			var response = Get<TimeExchangeDataFirstModel>($"https://min-api.cryptocompare.com/data/v2/{standartDate}?fsym={fromCoin}&tsym={toCoin}&limit={itemCount}&aggregate={aggregate}");
+			var response = Get<TimeExchangeDataFirstModel>($"{_baseAddress}/data/v2/{standartDate}?fsym={fromCoin}&tsym={toCoin}&limit={itemCount}&aggregate={aggregate}");
 
 			if (response != null)
 			{
