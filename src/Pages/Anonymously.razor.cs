@@ -880,7 +880,7 @@ namespace Portfolio.Pages
 
         private void Login()
         {
-            navi.NavigateTo("/", false);
+            navi.NavigateTo("/Login", false);
         }
     }
 }

@@ -61,6 +61,10 @@ namespace Portfolio.Pages
 		/// </summary>
 		protected override void BuildRenderTree(RenderTreeBuilder builder)
 		{
+			// Nothing is loaded while the page leaves for the login page.
+			if (portfolio == null)
+				return;
+
 			RenderHeader(builder);
 
 			if (Portfolios.Count != 0)
@@ -796,9 +800,12 @@ namespace Portfolio.Pages
 
 		protected override async Task OnInitializedAsync()
 		{
-			// Without a session the user is sent to the start page.
+			// Without a session the user is sent to the login page, and nothing is loaded.
 			if (session.SessionID == null)
-				navi.NavigateTo($"/");
+			{
+				navi.NavigateTo($"/Login");
+				return;
+			}
 
 			portfolio = new PortfolioModel();
 			Currencies = _portfolioService.GetCurrencies();
@@ -965,7 +972,7 @@ namespace Portfolio.Pages
 				if (Transaction.TransactionID == 0)
 				{
 					// The fee is inserted first, because the transaction row stores its FeeID.
-					Transaction.FeeID = _portfolioService.FeeInsert(Transaction.Fee);
+					Transaction.FeeID = Transaction.Fee.FeeID = _portfolioService.FeeInsert(Transaction.Fee);
 					Transaction.PortfolioID = portfolio.PortfolioID;
 					Transaction.TransactionID = _portfolioService.TransactionInsert(Transaction);
 
