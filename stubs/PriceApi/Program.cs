@@ -22,7 +22,8 @@ namespace PriceApi
 
 			List<string> Symbols(string list) => (list ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
 			bool Known(List<string> symbols) => symbols.Count > 0 && symbols.All(values.ContainsKey);
-			Dictionary<string, decimal> Rates(string from, List<string> to) => to.Distinct().ToDictionary(tag => tag, tag => values[from] / values[tag]);
+			decimal Rate(string from, string to) => values[from] / values[to];
+			Dictionary<string, decimal> Rates(string from, List<string> to) => to.Distinct().ToDictionary(tag => tag, tag => Rate(from, tag));
 			IResult Error(string message) => Results.Json(new { Response = "Error", Message = message, Data = new { } }, json);
 
 			app.MapGet("/data/price", (string fsym, string tsyms) =>
@@ -46,7 +47,7 @@ namespace PriceApi
 				var count = limit ?? 30;
 				var step = unit * (aggregate ?? 1);
 				var timeTo = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-				var close = values[fsym] / values[tsym];
+				var close = Rate(fsym, tsym);
 				var points = Enumerable.Range(0, count + 1).Select(i => new { time = timeTo - (count - i) * step, close }).ToList();
 				return Results.Json(new { Response = "Success", Data = new { TimeFrom = points[0].time, TimeTo = timeTo, Data = points } }, json);
 			});
