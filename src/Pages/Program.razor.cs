@@ -84,7 +84,7 @@ namespace Portfolio.Pages
             // The current _position is read on every render. A new value reaches the timeline only
             // after StateHasChanged is called.
             builder.AddAttribute(29, "TimelinePosition", _position);
-            builder.AddAttribute(30, "DisableModifiers", true);
+            builder.AddAttribute(30, "Modifiers", false);
             builder.AddAttribute(31, "ChildContent", (RenderFragment)(timeline =>
             {
                 timeline.OpenComponent<MudTimelineItem>(32);
