@@ -6,7 +6,7 @@ cd "$(dirname "$0")/.."
 
 pg_lsclusters -h | grep -q "^15 main" || pg_createcluster 15 main
 pg_ctlcluster 15 main status >/dev/null 2>&1 || pg_ctlcluster 15 main start
-until pg_isready -q -h localhost; do sleep 1; done
+for _ in $(seq 60); do pg_isready -q -h localhost && break; sleep 1; done
 
 as_postgres() { runuser -u postgres -- psql -v ON_ERROR_STOP=1 -qtA "$@"; }
 if [ -z "$(as_postgres -c "SELECT 1 FROM pg_roles WHERE rolname = 'portfolio'")" ]; then

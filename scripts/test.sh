@@ -3,4 +3,5 @@
 set -euo pipefail
 cd "$(dirname "$0")/.."
 bash scripts/db.sh
-dotnet test tests/Portfolio.Tests
+# A test that hangs stops the run after 10 minutes instead of holding it.
+dotnet test tests/Portfolio.Tests --blame-hang-timeout 10m --blame-hang-dump-type none

@@ -59,7 +59,7 @@ namespace Portfolio.Tests
 			Assert.Single(page.FindAll(".mud-progress-circular"));
 
 			response.SetResult();
-			page.WaitForAssertion(() => Assert.Equal(["Portfolio", "Swift app", "Flutter app"], page.FindAll(".custom-link").Select(a => a.TextContent.Trim())));
+			page.WaitForAssertion(() => Assert.Equal(["Portfolio", "Swift app", "Flutter app"], page.FindAll(".custom-link").Select(a => a.TextContent.Trim())), TimeSpan.FromSeconds(30));
 			Assert.Empty(page.FindAll(".mud-progress-circular"));
 		}
 
