@@ -763,8 +763,8 @@ namespace Portfolio.Pages
 
                     // The first dataset puts a leading 0 before its first real value, so its
                     // points and listTotal start one slot before the first label. The index i used
-                    // below for later datasets counts every history point, including the ones
-                    // skipped here.
+                    // below for later datasets counts only their points that match a label, so the
+                    // point of the first label adds to listTotal[1].
                     if (countFist == 0 && actualAmount != 0)
                     {
                         if(dataset.Count == 0)
@@ -777,10 +777,10 @@ namespace Portfolio.Pages
                     }
                     else if (countFist > 0 && (_config.Data.Labels.Contains(date.TimeFormat.ToShortDateString()) || _config.Data.Labels.Contains(date.TimeFormat.ToString("MM/dd/yyyy HH:mm"))))
                     {
+                        i++;
                         listTotal[i] += actualAmount;
                         dataset.Add(actualAmount);
                     }
-                    i++;
                 }
                 isFirst = false;
                 _config.Data.Datasets.Add(dataset);

@@ -1237,15 +1237,14 @@ namespace Portfolio.Pages
 						data.Add(valueSum);
 						listTotal.Add(valueSum);
 					}
-					else if (cycle > 0 && (_config.Data.Labels.Contains($"{date.TimeFormat.ToShortDateString()}") || _config.Data.Labels.Contains($"{date.TimeFormat.ToString("MM/dd/yyyy HH:mm:ss")}")))
+					else if (cycle > 0 && (_config.Data.Labels.Contains($"{date.TimeFormat.ToShortDateString()}") || _config.Data.Labels.Contains($"{date.TimeFormat.ToString("MM/dd/yyyy HH:mm")}")))
 					{
+						// index counts only the points that match a label. listTotal starts with the
+						// leading 0, so the point of the first label adds to listTotal[1].
+						index++;
 						listTotal[index] += valueSum;
 						data.Add(valueSum);
 					}
-
-					// index counts every point of this series, including skipped ones. So it
-					// follows the series position, not the label position.
-					index++;
 				}
 
 				// After the first series, no more labels are added.

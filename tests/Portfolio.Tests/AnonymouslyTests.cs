@@ -12,14 +12,14 @@ namespace Portfolio.Tests
 {
 	public class AnonymouslyTests
 	{
-		private static void AddTransaction(IRenderedComponent<Anonymously> page, string amount, string price, string type)
+		private static void AddTransaction(IRenderedComponent<Anonymously> page, string amount, string price, string type, string coin = "5", int daysAgo = 3)
 		{
 			page.Find("h3 span.oi-plus").Click();
-			page.FindAll(".modal select")[0].Change("5");
+			page.FindAll(".modal select")[0].Change(coin);
 			page.FindAll(".modal input[type=number]")[0].Change(amount);
 			page.FindAll(".modal input[type=number]")[1].Change(price);
 			page.FindAll(".modal select")[2].Change(type);
-			page.Find(".modal input[type=date]").Change(DateTime.Today.AddDays(-3).ToString("yyyy-MM-dd"));
+			page.Find(".modal input[type=date]").Change(DateTime.Today.AddDays(-daysAgo).ToString("yyyy-MM-dd"));
 			page.Find(".modal-footer button").Click();
 		}
 
@@ -46,6 +46,18 @@ namespace Portfolio.Tests
 			Assert.Equal(2, Rows(page).Count);
 			var chart = (LineConfig)page.FindComponent<Chart>().Instance.Config;
 			Assert.Equal(["ETH", "Celkem"], chart.Data.Datasets.Cast<LineDataset<decimal>>().Select(dataset => dataset.Label));
+		}
+
+		[Fact]
+		public async Task ChartTotal_AddsEachCoinAtThePointsOfTheFirst_WhenTheFirstIsBoughtLater()
+		{
+			await using var context = TestServices.Context();
+			var page = context.Render<Anonymously>();
+
+			AddTransaction(page, "1", "100", "1", "5", 2);
+			AddTransaction(page, "1", "100", "1", "4", 6);
+
+			TestServices.AssertChartTotalsEthAndBtc(context, page);
 		}
 
 		[Fact]

@@ -122,6 +122,18 @@ namespace Portfolio.Tests
 		}
 
 		[Fact]
+		public async Task ChartTotal_AddsEachCoinAtThePointsOfTheFirst_WhenTheFirstIsBoughtLater()
+		{
+			await using var context = TestServices.Context();
+			var (page, service, portfolioID) = RenderWithPortfolio(context);
+			foreach (var (coin, daysAgo) in new[] { (5, 2), (4, 6) })
+				service.TransactionInsert(new Transaction { PortfolioID = portfolioID, CryptoCurrencyID = coin, RealCurrencyID = 1, Amount = 1, Price = 100, FeeID = service.FeeInsert(new Fee { CurrencyID = 1, Price = 1 }), TransactionTypeID = 1, Date = DateTime.Today.AddDays(-daysAgo) });
+			page.FindAll("select")[1].Change(portfolioID.ToString());
+
+			TestServices.AssertChartTotalsEthAndBtc(context, page);
+		}
+
+		[Fact]
 		public async Task Summary_IsConvertedIntoTheChosenCurrency_AndTheChartDrawnFromHistory()
 		{
 			await using var context = TestServices.Context();

@@ -1,4 +1,7 @@
 using Bunit;
+using ChartJs.Blazor;
+using ChartJs.Blazor.LineChart;
+using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
@@ -63,6 +66,20 @@ namespace Portfolio.Tests
 			var viewport = reference.GetType().GetProperty("Value").GetValue(reference);
 			var size = new BrowserWindowSize { Width = width, Height = 800 };
 			return context.Renderer.Dispatcher.InvokeAsync(() => (Task)viewport.GetType().GetMethod("RaiseOnResized").Invoke(viewport, [size, breakpoint, listener.Arguments[2]]));
+		}
+
+		/// <summary>
+		/// A tracker page's chart of ETH and BTC, in USD: after its leading 0, the total holds both
+		/// coins at every point of the first.
+		/// </summary>
+		public static void AssertChartTotalsEthAndBtc(BunitContext context, IRenderedComponent<IComponent> page)
+		{
+			var api = context.Services.GetRequiredService<IAPIService>();
+			var sum = api.GetHistory("ETH", "USD", APIType.Hours, 1, 1).Data.Last().Close + api.GetHistory("BTC", "USD", APIType.Hours, 1, 1).Data.Last().Close;
+			var datasets = ((LineConfig)page.FindComponent<Chart>().Instance.Config).Data.Datasets.Cast<LineDataset<decimal>>().ToList();
+			Assert.Equal(["ETH", "BTC", "Celkem"], datasets.Select(dataset => dataset.Label));
+			Assert.Equal(datasets[0].Count, datasets[2].Count);
+			Assert.All(datasets[2].Skip(1), total => Assert.Equal(sum, total));
 		}
 
 		public const string Password = "Heslo123!";
