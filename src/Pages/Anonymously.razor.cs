@@ -843,8 +843,8 @@ namespace Portfolio.Pages
 
         /// <summary>
         /// Loads only the first selected file. Dialogs are closed before anything is read. Content
-        /// that cannot be parsed returns early, leaving the previous transactions and figures as
-        /// they were.
+        /// that cannot be parsed or lacks what the page needs returns early, leaving the previous
+        /// transactions and figures as they were.
         /// </summary>
         private async Task UploadFile(BlazorInputFile.IFileListEntry[] files)
         {
@@ -860,8 +860,11 @@ namespace Portfolio.Pages
                 {
                     PortfolioDTOModel model = JsonSerializer.Deserialize<PortfolioDTOModel>(content);
                     // The loaded list replaces the current one as a whole. Transaction IDs and
-                    // currency IDs from the file are used as they are, and every ID must exist in
-                    // Currencies for the rendering and summary lookups to find it.
+                    // currency IDs from the file are used as they are. A file without the list or a
+                    // fee, or with an ID that Currencies or TransactionTypes lacks, is not loaded,
+                    // because the rendering and summary lookups need every one of them.
+                    if (model.Transactions == null || model.Transactions.Any(x => x.Fee == null || !TransactionTypes.Any(t => t.TransactionTypeID == x.TransactionTypeID) || new[] { x.CryptoCurrencyID, x.RealCurrencyID, x.Fee.CurrencyID }.Any(id => !Currencies.Any(c => c.CurrencyID == id))))
+                        return;
                     Transactions = model.Transactions;
                     portfolio.Name = model.Name;
                     portfolio.PortfolioID = model.PortfolioID;
