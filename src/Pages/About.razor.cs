@@ -7,13 +7,15 @@ using MudBlazor.Services;
 namespace Portfolio.Pages;
 
 [Route("/about")]
-public partial class About
+public partial class About : IAsyncDisposable
 {
     /// <summary>
     /// Defaults to TimelinePosition's default value; only set to End when the first width read is
     /// below 600 or above 960.
     /// </summary>
     private TimelinePosition _position;
+
+    private Guid _subscriptionId;
 
     protected override async Task OnInitializedAsync()
     {
@@ -29,7 +31,7 @@ public partial class About
     {
         if (firstRender)
         {
-            await BreakpointListener.Subscribe((breakpoint) =>
+            _subscriptionId = (await BreakpointListener.Subscribe((breakpoint) =>
             {
                 switch (breakpoint)
                 {
@@ -46,13 +48,18 @@ public partial class About
                 // The callback runs outside Blazor's render cycle, so re-rendering is dispatched
                 // through InvokeAsync.
                 InvokeAsync(StateHasChanged);
-            });
+            })).SubscriptionId;
 
             // Re-render after subscribing so the markup's End-only year headings match _position.
             StateHasChanged();
         }
 
         await base.OnAfterRenderAsync(firstRender);
+    }
+
+    public async ValueTask DisposeAsync()
+    {
+        await BreakpointListener.Unsubscribe(_subscriptionId);
     }
     private async Task<int> GetWidth()
     {

@@ -13,7 +13,7 @@ namespace Portfolio.Pages
     /// in BuildRenderTree rather than in a .razor template.
     /// </summary>
     [Route("/program")]
-    public class Program : ComponentBase
+    public class Program : ComponentBase, IAsyncDisposable
     {
         [Inject] MudBlazor.Services.IBreakpointService BreakpointListener { get; set; }
         [Inject] Microsoft.JSInterop.IJSRuntime JsRuntime { get; set; }
@@ -22,6 +22,7 @@ namespace Portfolio.Pages
         /// the breakpoint callback switch it to Start, the one-sided layout, on narrow screens.
         /// </summary>
         private TimelinePosition _position = TimelinePosition.Alternate;
+        private Guid _subscriptionId;
         /// <summary>
         /// One transition value is shared by every carousel slide, so changing it changes all four.
         /// </summary>
@@ -320,7 +321,7 @@ namespace Portfolio.Pages
             {
                 // Only the Xs breakpoint gives the one-sided layout. Every other breakpoint
                 // restores Alternate, so the callback always sets both states.
-                await BreakpointListener.Subscribe(breakpoint =>
+                _subscriptionId = (await BreakpointListener.Subscribe(breakpoint =>
                 {
                     if (breakpoint == Breakpoint.Xs)
                     {
@@ -334,12 +335,17 @@ namespace Portfolio.Pages
                     // InvokeAsync moves StateHasChanged back onto it, and calling StateHasChanged
                     // directly from another context can throw.
                     InvokeAsync(StateHasChanged);
-                });
+                })).SubscriptionId;
                 // This re-renders once after subscribing, so a position the subscription set
                 // during the first render is shown without waiting for a later change.
                 StateHasChanged();
             }
             await base.OnAfterRenderAsync(firstRender);
+        }
+
+        public async ValueTask DisposeAsync()
+        {
+            await BreakpointListener.Unsubscribe(_subscriptionId);
         }
         /// <summary>
         /// This calls a global JavaScript function named getWindowDimensions. The returned object

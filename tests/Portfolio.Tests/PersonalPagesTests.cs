@@ -20,7 +20,7 @@ namespace Portfolio.Tests
 		}
 
 		[Fact]
-		public async Task About_ShowsSkillCards_AndItsTimelineFollowsWidthAndBreakpoint()
+		public async Task About_ShowsSkillCards_AndItsTimelineFollowsWidthAndBreakpoint_UntilItIsClosed()
 		{
 			await using var context = TestServices.Context(1000);
 			var page = context.Render<About>();
@@ -32,10 +32,13 @@ namespace Portfolio.Tests
 			await TestServices.Resize(context, 1400, Breakpoint.Lg);
 			Assert.Equal(TimelinePosition.Alternate, page.FindComponent<MudTimeline>().Instance.TimelinePosition);
 			Assert.Empty(page.FindAll("h5"));
+
+			await context.DisposeComponentsAsync();
+			Assert.NotEmpty(context.JSInterop.Invocations["mudResizeListenerFactory.cancelListener"]);
 		}
 
 		[Fact]
-		public async Task Program_TimelineIsOneSidedBelow600Pixels_AndTheCarouselHoldsFourCertificates()
+		public async Task Program_TimelineIsOneSidedBelow600Pixels_UntilItIsClosed_AndTheCarouselHoldsFourCertificates()
 		{
 			await using var context = TestServices.Context(500);
 			var page = context.Render<Pages.Program>();
@@ -45,6 +48,9 @@ namespace Portfolio.Tests
 
 			await TestServices.Resize(context, 800, Breakpoint.Sm);
 			Assert.Equal(TimelinePosition.Alternate, page.FindComponent<MudTimeline>().Instance.TimelinePosition);
+
+			await context.DisposeComponentsAsync();
+			Assert.NotEmpty(context.JSInterop.Invocations["mudResizeListenerFactory.cancelListener"]);
 		}
 
 		[Fact]
