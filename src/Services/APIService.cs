@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Logging;
 using Portfolio.Data;
 using Portfolio.Models.API;
 
@@ -11,10 +12,12 @@ namespace Portfolio.Services
 	public class APIService : IAPIService
 	{
 		private readonly string _baseAddress;
+		private readonly ILogger<APIService> _logger;
 
-		public APIService(IConfiguration configuration)
+		public APIService(IConfiguration configuration, ILogger<APIService> logger)
 		{
 			_baseAddress = configuration["PriceApiBaseAddress"];
+			_logger = logger;
 		}
 
 		public ExchangeValueModel GetSingleCurrency(string coin, List<string> toCoin)
@@ -47,6 +50,8 @@ namespace Portfolio.Services
 			}
 
 			var response = this.Get<Dictionary<string, object>>($"{_baseAddress}/data/pricemulti?fsyms={from}&tsyms={to}");
+			if (response == null)
+				return null;
 
 			var models = new List<ExchangeValueModel>();
 
@@ -94,12 +99,13 @@ namespace Portfolio.Services
 		{
 			try
 			{
-				HttpClient request = new HttpClient();
+				using HttpClient request = new HttpClient();
 				var result = request.GetAsync(endpoint + "&api_key=" + "YOUR_API_KEY").Result.Content.ReadAsStringAsync().Result;
 				return JsonConvert.DeserializeObject<T>(result);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				_logger.LogError(ex, "The price service request {Endpoint} failed.", endpoint);
 				return default(T);
 			}
 		}

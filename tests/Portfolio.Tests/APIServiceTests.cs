@@ -1,5 +1,8 @@
 using System.Text.Json;
+using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using Microsoft.Extensions.Logging.Testing;
 using Portfolio.Data;
 using Portfolio.Services;
 using Xunit;
@@ -35,6 +38,19 @@ namespace Portfolio.Tests
 			Assert.Equal(["BTC", "ETH"], models.Select(model => model.ID));
 			Assert.Equal(Values["ETH"] / Values["CZK"], models[1].Rates["CZK"], 6);
 			Assert.Equal(Values["BTC"] / Values["USD"], models[0].Rates["USD"], 6);
+		}
+
+		[Fact]
+		public void GetMultipleCurrencies_GivesNull_AndTheCauseIsLogged_WhenThePriceServiceCannotBeReached()
+		{
+			var logger = new FakeLogger<APIService>();
+			var unreachable = new APIService(new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string> { ["PriceApiBaseAddress"] = "http://127.0.0.1:1" }).Build(), logger);
+
+			Assert.Null(unreachable.GetMultipleCurrencies(["BTC"], ["USD"]));
+			var error = Assert.Single(logger.Collector.GetSnapshot());
+			Assert.Equal(LogLevel.Error, error.Level);
+			Assert.Contains("/data/pricemulti?fsyms=BTC,", error.Message);
+			Assert.NotNull(error.Exception);
 		}
 
 		[Theory]
