@@ -1,4 +1,5 @@
 using System;
+using Microsoft.AspNetCore.Identity;
 using Portfolio.Data;
 using Portfolio.Models;
 using System.ComponentModel.DataAnnotations;
@@ -10,6 +11,8 @@ namespace Portfolio.Services
 {
     public class UserService : IUserService
     {
+        // Stores each password as a salted PBKDF2 hash.
+        private static readonly PasswordHasher<UserModel> PasswordHasher = new PasswordHasher<UserModel>();
 
         public string UserInsert(string email, string password)
         {
@@ -50,7 +53,7 @@ namespace Portfolio.Services
 
                 var user = UserByEmail(email);
                 if (user != null) return "Email je již použitý";
-                var passwordAsHashString = ComputeSha256Hash(password);
+                var passwordAsHashString = PasswordHasher.HashPassword(null, password);
                 DBService.UserInsert(email, passwordAsHashString);
                 return string.Empty;
             }
@@ -65,7 +68,8 @@ namespace Portfolio.Services
         {
             var user = UserByEmail(email);
             var passwordAsHashString = ComputeSha256Hash(password);
-            if (user != null && passwordAsHashString == user.Password)
+            // A password stored earlier as a plain SHA-256 hash still logs in.
+            if (user != null && (passwordAsHashString == user.Password || PasswordHasher.VerifyHashedPassword(user, user.Password, password) != PasswordVerificationResult.Failed))
             {
                 var session = Guid.NewGuid().ToString();
                 DBService.UserSetSession(user.UserID, session);

@@ -52,7 +52,7 @@ namespace Portfolio.Tests
 		}
 
 		[Fact]
-		public async Task Register_StoresTheHashedPassword_AndRefusesAMismatchAndADuplicate()
+		public async Task Register_StoresASaltedHashOfThePassword_AndRefusesAMismatchAndADuplicate()
 		{
 			await using var context = TestServices.Context();
 			var page = context.Render<Login>();
@@ -64,11 +64,26 @@ namespace Portfolio.Tests
 
 			Fill(page, 1, email, TestServices.Password, TestServices.Password);
 			Assert.Equal("Registrace proběhla, můžete se přihlásit", page.Find(".validation-message").TextContent);
+			var users = context.Services.GetRequiredService<IUserService>();
+			var other = TestServices.NewEmail();
+			users.UserInsert(other, TestServices.Password);
 			var hash = Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(TestServices.Password)));
-			Assert.Equal(hash, context.Services.GetRequiredService<IUserService>().UserByEmail(email).Password);
+			Assert.DoesNotContain(users.UserByEmail(email).Password, new[] { hash, users.UserByEmail(other).Password, TestServices.Password });
+			Assert.NotNull(users.Login(email, TestServices.Password));
 
 			Fill(page, 1, email, TestServices.Password, TestServices.Password);
 			Assert.Equal("Email je již použitý", page.Find(".validation-message").TextContent);
+		}
+
+		[Fact]
+		public void LogIn_AcceptsAPasswordStoredEarlierAsAPlainSha256Hash()
+		{
+			var users = TestServices.Provider().GetRequiredService<IUserService>();
+			var email = TestServices.NewEmail();
+			DBService.UserInsert(email, Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(TestServices.Password))));
+
+			Assert.NotNull(users.Login(email, TestServices.Password));
+			Assert.Null(users.Login(email, "Jine123!"));
 		}
 
 		[Theory]
