@@ -18,7 +18,7 @@ namespace Portfolio.Controllers
         public ActionResult Index(Mailing model)
         {
 
-            var SendTo = new MailMessage("site.owner@mail.example", "site.owner@mail.example");
+            using var SendTo = new MailMessage("site.owner@mail.example", "site.owner@mail.example");
             // Replies go to the sender. MailAddress throws on a null, empty or malformed From, so
             // the mail is never sent.
             SendTo.ReplyToList.Add(new MailAddress(model.From));
@@ -27,7 +27,7 @@ namespace Portfolio.Controllers
             SendTo.Body = model.Name + " " + model.From + " " + model.Contact + " " + model.Body;
             SendTo.IsBodyHtml = false;
 
-            SmtpClient smtp = new SmtpClient();
+            using SmtpClient smtp = new SmtpClient();
             smtp.Host = "smtp.gmail.com";
 
             // Timeout is in milliseconds, so 10000 is 10 seconds.

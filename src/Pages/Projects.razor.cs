@@ -265,7 +265,7 @@ namespace Portfolio.Pages
         {
             // Reads the JSON file from the app's own base address. Any HTTP failure throws out of
             // initialization, and _projects stays null.
-            var response = await httpClient.GetStringAsync(navigationManager.BaseUri + "/data/projectsdata.json");
+            var response = await httpClient.GetStringAsync(navigationManager.BaseUri + "data/projectsdata.json");
             // Case-insensitive matching lets camelCase keys in the file bind to the PascalCase
             // properties of ProjectsVM. A file that holds only the JSON literal null yields null,
             // so the spinner stays.

@@ -60,5 +60,12 @@ namespace portfolio.Controllers
 
             return false;
         }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                ob.Dispose();
+            base.Dispose(disposing);
+        }
     }
 }
