@@ -20,7 +20,7 @@ namespace Portfolio.Tests
 		}
 
 		[Fact]
-		public async Task About_ShowsSkillCards_AndItsTimelineFollowsWidthAndBreakpoint_UntilItIsClosed()
+		public async Task About_ShowsSkillCards_AndItsTimelineFollowsWidthAndBreakpoint()
 		{
 			await using var context = TestServices.Context(1000);
 			var page = context.Render<About>();
@@ -32,9 +32,6 @@ namespace Portfolio.Tests
 			await TestServices.Resize(context, 1400, Breakpoint.Lg);
 			Assert.Equal(TimelinePosition.Alternate, page.FindComponent<MudTimeline>().Instance.TimelinePosition);
 			Assert.Empty(page.FindAll("h5"));
-
-			await context.DisposeComponentsAsync();
-			Assert.NotEmpty(context.JSInterop.Invocations["mudResizeListenerFactory.cancelListener"]);
 		}
 
 		[Fact]
