@@ -12,6 +12,8 @@ namespace Portfolio.Tests
 {
 	public class LoginTests
 	{
+		private static readonly string PlainSha256OfPassword = Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(TestServices.Password)));
+
 		private static void Fill(IRenderedComponent<Login> page, int form, params string[] values)
 		{
 			for (int i = 0; i < values.Length; i++)
@@ -67,8 +69,7 @@ namespace Portfolio.Tests
 			var users = context.Services.GetRequiredService<IUserService>();
 			var other = TestServices.NewEmail();
 			users.UserInsert(other, TestServices.Password);
-			var hash = Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(TestServices.Password)));
-			Assert.DoesNotContain(users.UserByEmail(email).Password, new[] { hash, users.UserByEmail(other).Password, TestServices.Password });
+			Assert.DoesNotContain(users.UserByEmail(email).Password, new[] { PlainSha256OfPassword, users.UserByEmail(other).Password, TestServices.Password });
 			Assert.NotNull(users.Login(email, TestServices.Password));
 
 			Fill(page, 1, email, TestServices.Password, TestServices.Password);
@@ -80,7 +81,7 @@ namespace Portfolio.Tests
 		{
 			var users = TestServices.Provider().GetRequiredService<IUserService>();
 			var email = TestServices.NewEmail();
-			DBService.UserInsert(email, Convert.ToHexStringLower(SHA256.HashData(Encoding.UTF8.GetBytes(TestServices.Password))));
+			DBService.UserInsert(email, PlainSha256OfPassword);
 
 			Assert.NotNull(users.Login(email, TestServices.Password));
 			Assert.Null(users.Login(email, "Jine123!"));
