@@ -11,8 +11,7 @@ namespace Portfolio.Models.API
         /// </summary>
         public DateTime TimeFormat {
             get {
-                    var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                return startTime.AddSeconds((double)Time);
+                return DateTime.UnixEpoch.AddSeconds(Time);
             }
         }
         public decimal Close { get; set; }

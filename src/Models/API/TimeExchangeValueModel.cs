@@ -16,8 +16,7 @@ namespace Portfolio.Models.API
         {
             get
             {
-                var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                return startTime.AddSeconds((double)TimeFrom);
+                return DateTime.UnixEpoch.AddSeconds(TimeFrom);
             }
         }
         public long TimeTo { get; set; }
@@ -28,8 +27,7 @@ namespace Portfolio.Models.API
         {
             get
             {
-                var startTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
-                return startTime.AddSeconds((double)TimeTo);
+                return DateTime.UnixEpoch.AddSeconds(TimeTo);
             }
         }
     }
