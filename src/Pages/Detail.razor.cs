@@ -273,7 +273,7 @@ namespace Portfolio.Pages
 				builder.OpenElement(84, "div");
 				builder.AddAttribute(85, "class", "col-lg-8");
 				builder.OpenComponent<ChartJs.Blazor.Chart>(86);
-				builder.AddAttribute(87, "Config", (ConfigBase)_config);
+				builder.AddAttribute(87, "Config", _config);
 				builder.CloseComponent();
 				builder.CloseElement();
 			}
@@ -803,7 +803,7 @@ namespace Portfolio.Pages
 			// Without a session the user is sent to the login page, and nothing is loaded.
 			if (session.SessionID == null)
 			{
-				navi.NavigateTo($"/Login");
+				navi.NavigateTo("/Login");
 				return;
 			}
 
@@ -898,9 +898,7 @@ namespace Portfolio.Pages
 				// no-portfolio state.
 				portfolio = Portfolios.Where(x => x.PortfolioID == Convert.ToInt32(e.Value.ToString())).FirstOrDefault();
 
-				var tr_tmp = _portfolioService.Transactions(portfolio.PortfolioID);
-
-				foreach (TransactionModel item in tr_tmp)
+				foreach (TransactionModel item in _portfolioService.Transactions(portfolio.PortfolioID))
 				{
 					// Each transaction's fee is fetched separately through its FeeID. The page
 					// then reads Fee on every transaction, so it must not be left null.
@@ -1087,10 +1085,10 @@ namespace Portfolio.Pages
 
 			// This collects the distinct tags of the transaction currencies and fee currencies, so
 			// each is requested once.
-			foreach (var currency in Transactions)
+			foreach (var transaction in Transactions)
 			{
-				var currencyTag = Currencies.Where(y => y.CurrencyID == currency.RealCurrencyID).FirstOrDefault().Tag;
-				var feeTag = Currencies.Where(y => y.CurrencyID == currency.Fee.CurrencyID).FirstOrDefault().Tag;
+				var currencyTag = Currencies.Where(y => y.CurrencyID == transaction.RealCurrencyID).FirstOrDefault().Tag;
+				var feeTag = Currencies.Where(y => y.CurrencyID == transaction.Fee.CurrencyID).FirstOrDefault().Tag;
 
 				if (!lstCurrency.Contains(currencyTag))
 					lstCurrency.Add(currencyTag);
@@ -1177,18 +1175,18 @@ namespace Portfolio.Pages
 
 			// One history request is made per distinct coin in the portfolio, priced in the chosen
 			// display currency.
-			foreach (var transaction in Transactions.GroupBy(x => x.CryptoCurrencyID))
+			foreach (var crypto in Transactions.GroupBy(x => x.CryptoCurrencyID))
 			{
 				// The history request depends on the span. Under 8 days it passes Hours, 7 * 24
 				// and 1. Under 365 days it passes Daily, t.Days * 2 and 12. Otherwise it passes
 				// Daily, t.Days / 7 and 7. Example: 100 days gives Daily, 200, 12. 1000 days gives
 				// Daily, 142, 7.
 				if (t.Days < 8)
-					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == transaction.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Hours, 7 * 24, 1));
+					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == crypto.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Hours, 7 * 24, 1));
 				else if (t.Days < 365)
-					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == transaction.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Daily, t.Days * 2, 12));
+					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == crypto.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Daily, t.Days * 2, 12));
 				else
-					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == transaction.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Daily, t.Days / 7, 7));
+					apiResult.Add(_apiService.GetHistory(Currencies.Where(x => x.CurrencyID == crypto.Key).FirstOrDefault().Tag, CurrencyTag, APIType.Daily, t.Days / 7, 7));
 			}
 
 			_config.Data.Labels.Clear();
@@ -1219,9 +1217,9 @@ namespace Portfolio.Pages
 					// x axis starts at the first holding. Spans under 8 days use date and time.
 					// Longer spans use the short date only.
 					if (t.Days < 8 && getLabel && valueSum != 0)
-						_config.Data.Labels.Add($"{date.TimeFormat.ToString("MM/dd/yyyy HH:mm")}");
+						_config.Data.Labels.Add(date.TimeFormat.ToString("MM/dd/yyyy HH:mm"));
 					else if (getLabel && valueSum != 0)
-						_config.Data.Labels.Add($"{date.TimeFormat.ToShortDateString()}");
+						_config.Data.Labels.Add(date.TimeFormat.ToShortDateString());
 
 					// Only the first series (cycle 0) sets the shape of listTotal. It adds one
 					// element per non-zero point. Before its first non-zero point it also adds a
@@ -1237,7 +1235,7 @@ namespace Portfolio.Pages
 						data.Add(valueSum);
 						listTotal.Add(valueSum);
 					}
-					else if (cycle > 0 && (_config.Data.Labels.Contains($"{date.TimeFormat.ToShortDateString()}") || _config.Data.Labels.Contains($"{date.TimeFormat.ToString("MM/dd/yyyy HH:mm")}")))
+					else if (cycle > 0 && (_config.Data.Labels.Contains(date.TimeFormat.ToShortDateString()) || _config.Data.Labels.Contains(date.TimeFormat.ToString("MM/dd/yyyy HH:mm"))))
 					{
 						// index counts only the points that match a label. listTotal starts with the
 						// leading 0, so the point of the first label adds to listTotal[1].
