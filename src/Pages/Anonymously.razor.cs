@@ -658,9 +658,9 @@ namespace Portfolio.Pages
             foreach (var transaction in Transactions)
             {
                 string realCurrency = Currencies.Where(y => y.CurrencyID == transaction.RealCurrencyID).FirstOrDefault().Tag;
-                string feeCurrenty = Currencies.Where(y => y.CurrencyID == transaction.Fee.CurrencyID).FirstOrDefault().Tag;
+                string feeCurrency = Currencies.Where(y => y.CurrencyID == transaction.Fee.CurrencyID).FirstOrDefault().Tag;
                 if (!tags.Contains(realCurrency)) tags.Add(realCurrency);
-                if (!tags.Contains(feeCurrenty)) tags.Add(feeCurrenty);
+                if (!tags.Contains(feeCurrency)) tags.Add(feeCurrency);
             }
             // The rate lookup is synchronous and runs on every recalculation, including the
             // initial call with an empty tag list.
@@ -735,7 +735,7 @@ namespace Portfolio.Pages
 
             _config.Data.Labels.Clear();
             bool isFirst = true;
-            int countFist = 0;
+            int datasetIndex = 0;
             // Histories are ordered by TimeFromFormat, so the coin whose history starts earliest
             // defines the labels and the leading zero.
             foreach (var modelData in listExchange.OrderBy(x => x.TimeFromFormat))
@@ -765,7 +765,7 @@ namespace Portfolio.Pages
                     // points and listTotal start one slot before the first label. The index i used
                     // below for later datasets counts only their points that match a label, so the
                     // point of the first label adds to listTotal[1].
-                    if (countFist == 0 && actualAmount != 0)
+                    if (datasetIndex == 0 && actualAmount != 0)
                     {
                         if(dataset.Count == 0)
                         {
@@ -775,7 +775,7 @@ namespace Portfolio.Pages
                         dataset.Add(actualAmount);
                         listTotal.Add(actualAmount);
                     }
-                    else if (countFist > 0 && (_config.Data.Labels.Contains(date.TimeFormat.ToShortDateString()) || _config.Data.Labels.Contains(date.TimeFormat.ToString("MM/dd/yyyy HH:mm"))))
+                    else if (datasetIndex > 0 && (_config.Data.Labels.Contains(date.TimeFormat.ToShortDateString()) || _config.Data.Labels.Contains(date.TimeFormat.ToString("MM/dd/yyyy HH:mm"))))
                     {
                         i++;
                         listTotal[i] += actualAmount;
@@ -784,19 +784,19 @@ namespace Portfolio.Pages
                 }
                 isFirst = false;
                 _config.Data.Datasets.Add(dataset);
-                countFist++;
+                datasetIndex++;
             }
             // Summed series whose points are listTotal, in the same order.
-            LineDataset<decimal> dataset2 = new LineDataset<decimal>
+            LineDataset<decimal> datasetTotal = new LineDataset<decimal>
             {
                 Label = "Celkem",
                 BorderColor = ChartJs.Blazor.Util.ColorUtil.ColorHexString(255, 99, 132)
             };
-            foreach (var first in listTotal)
+            foreach (var total in listTotal)
             {
-                dataset2.Add(first);
+                datasetTotal.Add(total);
             }
-            _config.Data.Datasets.Add(dataset2);
+            _config.Data.Datasets.Add(datasetTotal);
         }
 
         /// <summary>
