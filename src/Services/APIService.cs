@@ -68,23 +68,23 @@ namespace Portfolio.Services
 
 		public TimeExchangeValueModel GetHistory(string fromCoin, string toCoin, APIType type, int itemCount, int aggregate)
 		{
-			var standartDate = string.Empty;
+			var historyEndpoint = string.Empty;
 			switch (type)
 			{
 				case APIType.Minute:
-					standartDate = "histominute";
+					historyEndpoint = "histominute";
 					break;
 				case APIType.Hours:
-					standartDate = "histohour";
+					historyEndpoint = "histohour";
 					break;
 				case APIType.Daily:
-					standartDate = "histoday";
+					historyEndpoint = "histoday";
 					break;
 				default:
 					break;
 			}
 
-			var response = Get<TimeExchangeDataFirstModel>($"{_baseAddress}/data/v2/{standartDate}?fsym={fromCoin}&tsym={toCoin}&limit={itemCount}&aggregate={aggregate}");
+			var response = Get<TimeExchangeDataFirstModel>($"{_baseAddress}/data/v2/{historyEndpoint}?fsym={fromCoin}&tsym={toCoin}&limit={itemCount}&aggregate={aggregate}");
 
 			if (response != null)
 			{

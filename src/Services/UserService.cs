@@ -22,7 +22,7 @@ namespace Portfolio.Services
             }
             else
             {
-                Regex containsDigit = new Regex(("[0-9]+"));
+                Regex containsDigit = new Regex("[0-9]+");
                 Regex containsUpperCaseLetter = new Regex("[A-Z]+");
                 Regex atLeastEightCharacters = new Regex(".{8}");
                 Regex containsLowerCaseLetter = new Regex("[a-z]+");
@@ -47,9 +47,7 @@ namespace Portfolio.Services
                 {
                     return "Heslo musí obsahovat minimálně jeden speciální znak";
                 }
-                var t = new EmailAddressAttribute();
-                bool result = t.IsValid(email);
-                if (result == false) return "Špatná emailová adresa";
+                if (!new EmailAddressAttribute().IsValid(email)) return "Špatná emailová adresa";
 
                 var user = UserByEmail(email);
                 if (user != null) return "Email je již použitý";
