@@ -269,8 +269,7 @@ namespace Portfolio.Pages
             // Case-insensitive matching lets camelCase keys in the file bind to the PascalCase
             // properties of ProjectsVM. A file that holds only the JSON literal null yields null,
             // so the spinner stays.
-            var json = JsonSerializer.Deserialize<ProjectsVM>(response, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
-            _projects = json;
+            _projects = JsonSerializer.Deserialize<ProjectsVM>(response, new JsonSerializerOptions { PropertyNameCaseInsensitive = true });
         }
     }
 }
