@@ -283,10 +283,8 @@ namespace Portfolio.Pages
                         slide.AddAttribute(155, "style", "height:100%");
                         slide.OpenComponent<MudImage>(156);
                         slide.AddAttribute(157, "ObjectFit", ImageFit);
-                        // The parameters are nullable ints. Component parameters are assigned by
-                        // reflection, so a boxed plain int would not match the parameter type.
-                        slide.AddAttribute(158, "Height", (int?)200);
-                        slide.AddAttribute(159, "Width", (int?)400);
+                        slide.AddAttribute(158, "Height", 200);
+                        slide.AddAttribute(159, "Width", 400);
                         // The relative path resolves against the app's base address, so the images
                         // must sit under wwwroot/images/certificates.
                         slide.AddAttribute(160, "Src", $"./images/certificates/cert{currentItem}.jpg");

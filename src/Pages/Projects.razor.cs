@@ -183,7 +183,7 @@ namespace Portfolio.Pages
                 // Image is a file name without an extension; for example, Image "dotnet" resolves
                 // to "./images/techs/dotnet.png".
                 item.AddAttribute(51, "Src", "./images/techs/" + project.Image + ".png");
-                item.AddAttribute(52, "Width", (int?)80);
+                item.AddAttribute(52, "Width", 80);
                 item.CloseComponent();
             }));
             card.CloseComponent();
